@@ -1,0 +1,17 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace CrtImplementationDetails
+{
+    [Serializable]
+    class OpenMPWithMultipleAppdomainsException : Exception
+    {
+        protected OpenMPWithMultipleAppdomainsException(SerializationInfo info, StreamingContext context) : base(info, context)
+        {
+        }
+ 
+        public OpenMPWithMultipleAppdomainsException()
+        {
+        }
+    }
+}
