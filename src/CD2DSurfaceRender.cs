@@ -207,6 +207,17 @@ namespace D2dSurfaceRender
         {
             return m_OSDHeight * index - 1;
         }
+
+        private void Init()
+        {
+            m_fntBrush = new SolidBrush(Color.White);
+            m_fntOutLineBrush = new SolidBrush(Color.Black);
+        }
+
+        private void RecreateSizedResources()
+        {
+            this.RefreshOSD();
+        }
 #endregion
     }
 }
