@@ -42,9 +42,9 @@ namespace CrtImplementationDetails
         [SecuritySafeCritical]
         private ModuleUninitializer()
         {
-            EventHandler fcd = new EventHandler(SingletonDomainUnload);
-            AppDomain.CurrentDomain.DomainUnload += fcd;
-            AppDomain.CurrentDomain.ProcessExit += fcd;
+            EventHandler unloadHandler = new EventHandler(SingletonDomainUnload);
+            AppDomain.CurrentDomain.DomainUnload += unloadHandler;
+            AppDomain.CurrentDomain.ProcessExit += unloadHandler;
         }
 
         [PrePrepareMethod]
